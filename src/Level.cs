@@ -35,3 +35,13 @@ public class Level
 
 
 }
+
+[Serializable]
+public class tls
+{
+}
+
+[Serializable]
+public class hint
+{
+}
