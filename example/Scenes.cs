@@ -14,8 +14,9 @@ public static class Scenes
 	private const string Store = "com.pepelineadventures.";
 
 	/// <summary>
-	/// Registers the scenes and makes the objects kept across scenes. A GameSetup sets up or loads
-	/// the saved data first, as the Intro scene does, so that any scene can be the first one.
+	/// Registers the scenes and makes the objects kept across scenes, which keep themselves on their
+	/// first frame. A GameSetup sets up or loads the saved data first, as the Intro scene does, so
+	/// that any scene can be the first one.
 	/// </summary>
 	public static void Boot()
 	{
@@ -29,6 +30,7 @@ public static class Scenes
 			new GameObject("HideCursor").AddComponent<HideCursor>().cursorTexture = new Texture2D { name = "Cursor" };
 			Setup();
 		});
+		EngineHost.Step(1f / 60);
 	}
 
 	private static void Setup()
