@@ -121,120 +121,9 @@ public class Island
 }
 
 /// <summary>
-/// The game state that all scenes share. Genuine has no setter: nothing in the game sets it.
-/// </summary>[Serializable]
-public class GameAA
-{
-	[SerializeField]
-	private List<Level> levels = new List<Level>();
-	[SerializeField]
-	private int availableHints;
-	[SerializeField]
-	private int totalStars;
-	[SerializeField]
-	private int totalMedals;
-	[SerializeField]
-	private int totalLevels;
-	[SerializeField]
-	private List<Stage> stages = new List<Stage>();
-	[SerializeField]
-	private List<Island> islands = new List<Island>();
-	[SerializeField]
-	private string language = "English";
-	[SerializeField]
-	private SerializableDictionary<string, int> levelProps = new SerializableDictionary<string, int>();
-	[SerializeField]
-	private bool adFree;
-	[SerializeField]
-	private bool showGPS = true;
-	[SerializeField]
-	private bool genuine;
-	[SerializeField]
-	private string spendProbability = string.Empty;
-	[SerializeField]
-	private float playedTime;
-	[SerializeField]
-	private bool supportsShadow;
-	[SerializeField]
-	private bool goToTheShop;
-	[SerializeField]
-	private bool cameraAnimation;
-	[SerializeField]
-	private bool theyCanMove;
-	[SerializeField]
-	private bool theyMet;
-	[SerializeField]
-	private bool showWin;
-	[SerializeField]
-	private int currentLevelID;
-	[SerializeField]
-	private int currentStageID;
-	[SerializeField]
-	private int currentIslandID;
-	[SerializeField]
-	private string currentLevelName = string.Empty;
-	[SerializeField]
-	private int moves;
-	[SerializeField]
-	private long lastTimeFacebook;
-
-	public List<Level> Levels
-	{ get { return levels; } set { levels = value; } }
-	public int AvailableHints
-	{ get { return availableHints; } set { availableHints = value; } }
-	public int TotalStars
-	{ get { return totalStars; } set { totalStars = value; } }
-	public int TotalMedals
-	{ get { return totalMedals; } set { totalMedals = value; } }
-	public int TotalLevels
-	{ get { return totalLevels; } set { totalLevels = value; } }
-	public List<Stage> Stages
-	{ get { return stages; } set { stages = value; } }
-	public List<Island> Islands
-	{ get { return islands; } set { islands = value; } }
-	public string Language
-	{ get { return language; } set { language = value; } }
-	public SerializableDictionary<string, int> LevelProps
-	{ get { return levelProps; } set { levelProps = value; } }
-	public bool AdFree
-	{ get { return adFree; } set { adFree = value; } }
-	public bool ShowGPS
-	{ get { return showGPS; } set { showGPS = value; } }
-	public bool Genuine
-	{ get { return genuine; } }
-	public string SpendProbability
-	{ get { return spendProbability; } set { spendProbability = value; } }
-	public float PlayedTime
-	{ get { return playedTime; } set { playedTime = value; } }
-	public bool SupportsShadow
-	{ get { return supportsShadow; } set { supportsShadow = value; } }
-	public bool GoToTheShop
-	{ get { return goToTheShop; } set { goToTheShop = value; } }
-	public bool CameraAnimation
-	{ get { return cameraAnimation; } set { cameraAnimation = value; } }
-	public bool TheyCanMove
-	{ get { return theyCanMove; } set { theyCanMove = value; } }
-	public bool TheyMet
-	{ get { return theyMet; } set { theyMet = value; } }
-	public bool ShowWin
-	{ get { return showWin; } set { showWin = value; } }
-	public int CurrentLevelID
-	{ get { return currentLevelID; } set { currentLevelID = value; } }
-	public int CurrentStageID
-	{ get { return currentStageID; } set { currentStageID = value; } }
-	public int CurrentIslandID
-	{ get { return currentIslandID; } set { currentIslandID = value; } }
-	public string CurrentLevelName
-	{ get { return currentLevelName; } set { currentLevelName = value; } }
-	public int Moves
-	{ get { return moves; } set { moves = value; } }
-	public long LastTimeFacebook
-	{ get { return lastTimeFacebook; } set { lastTimeFacebook = value; } }
-}
-
-/// <summary>
 /// The progress that is backed up to the cloud and restored from it.
-/// </summary>[Serializable]
+/// </summary>
+[Serializable]
 public class GameAATemp
 {
 	[SerializeField]
@@ -270,4 +159,86 @@ public class GameAATemp
 	{ get { return levelProps; } set { levelProps = value; } }
 	public bool AdFree
 	{ get { return adFree; } set { adFree = value; } }
+}
+
+/// <summary>
+/// The game state that all scenes share: the progress that is backed up, and the rest. Genuine has
+/// no setter: nothing in the game sets it.
+/// </summary>
+[Serializable]
+public class GameAA : GameAATemp
+{
+	[SerializeField]
+	private List<Level> levels = new List<Level>();
+	[SerializeField]
+	private string language = "English";
+	[SerializeField]
+	private bool showGPS = true;
+	[SerializeField]
+	private bool genuine;
+	[SerializeField]
+	private string spendProbability = string.Empty;
+	[SerializeField]
+	private float playedTime;
+	[SerializeField]
+	private bool supportsShadow;
+	[SerializeField]
+	private bool goToTheShop;
+	[SerializeField]
+	private bool cameraAnimation;
+	[SerializeField]
+	private bool theyCanMove;
+	[SerializeField]
+	private bool theyMet;
+	[SerializeField]
+	private bool showWin;
+	[SerializeField]
+	private int currentLevelID;
+	[SerializeField]
+	private int currentStageID;
+	[SerializeField]
+	private int currentIslandID;
+	[SerializeField]
+	private string currentLevelName = string.Empty;
+	[SerializeField]
+	private int moves;
+	[SerializeField]
+	private long lastTimeFacebook;
+
+	public List<Level> Levels
+	{ get { return levels; } set { levels = value; } }
+	public string Language
+	{ get { return language; } set { language = value; } }
+	public bool ShowGPS
+	{ get { return showGPS; } set { showGPS = value; } }
+	public bool Genuine
+	{ get { return genuine; } }
+	public string SpendProbability
+	{ get { return spendProbability; } set { spendProbability = value; } }
+	public float PlayedTime
+	{ get { return playedTime; } set { playedTime = value; } }
+	public bool SupportsShadow
+	{ get { return supportsShadow; } set { supportsShadow = value; } }
+	public bool GoToTheShop
+	{ get { return goToTheShop; } set { goToTheShop = value; } }
+	public bool CameraAnimation
+	{ get { return cameraAnimation; } set { cameraAnimation = value; } }
+	public bool TheyCanMove
+	{ get { return theyCanMove; } set { theyCanMove = value; } }
+	public bool TheyMet
+	{ get { return theyMet; } set { theyMet = value; } }
+	public bool ShowWin
+	{ get { return showWin; } set { showWin = value; } }
+	public int CurrentLevelID
+	{ get { return currentLevelID; } set { currentLevelID = value; } }
+	public int CurrentStageID
+	{ get { return currentStageID; } set { currentStageID = value; } }
+	public int CurrentIslandID
+	{ get { return currentIslandID; } set { currentIslandID = value; } }
+	public string CurrentLevelName
+	{ get { return currentLevelName; } set { currentLevelName = value; } }
+	public int Moves
+	{ get { return moves; } set { moves = value; } }
+	public long LastTimeFacebook
+	{ get { return lastTimeFacebook; } set { lastTimeFacebook = value; } }
 }

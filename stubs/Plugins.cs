@@ -56,17 +56,7 @@ public static class PoolManager
 {
 	public class SpawnPoolsDict
 	{
-		private readonly Dictionary<string, SpawnPool> pools = new Dictionary<string, SpawnPool>();
-
-		public SpawnPool this[string key]
-		{
-			get
-			{
-				if (!pools.TryGetValue(key, out var pool))
-					pools[key] = pool = new SpawnPool();
-				return pool;
-			}
-		}
+		public SpawnPool this[string key] { get { return new SpawnPool(); } }
 	}
 
 	public static readonly SpawnPoolsDict Pools = new SpawnPoolsDict();

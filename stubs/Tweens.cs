@@ -84,7 +84,7 @@ namespace DG.Tweening
 /// <summary>One tween on its GameObject: position, rotation, a value or a colour, linear in time.</summary>
 public class iTween : MonoBehaviour
 {
-	public enum LoopType { none, loop, pingPong }
+	public enum LoopType { none, loop }
 
 	private string kind;
 	private Hashtable args;
