@@ -310,7 +310,7 @@ namespace UnityEngine
 			doomed.Clear();
 			keys.Clear();
 			Log.Clear();
-			scheduler.Drain();
+			scheduler.Clear();
 			loading = null;
 			now = 0;
 			Time.time = 0;
@@ -522,6 +522,12 @@ namespace UnityEngine
 			{
 				lock (queue)
 					return queue.ToList();
+			}
+
+			public void Clear()
+			{
+				lock (queue)
+					queue.Clear();
 			}
 
 			public void Drain()
