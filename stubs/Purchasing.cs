@@ -28,7 +28,6 @@ namespace UnityEngine.Purchasing
 	public class ProductDefinition
 	{
 		public string id, storeSpecificId;
-		public ProductType type;
 	}
 
 	public class ProductMetadata
@@ -109,7 +108,7 @@ namespace UnityEngine.Purchasing
 		public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
 		{
 			products.Add(new Product {
-				definition = new ProductDefinition { id = id, type = type, storeSpecificId = storeIDs.ids[GooglePlay.Name] },
+				definition = new ProductDefinition { id = id, storeSpecificId = storeIDs.ids[GooglePlay.Name] },
 				metadata = new ProductMetadata()
 			});
 			return this;
