@@ -23,6 +23,7 @@ public static class Scenes
 		EngineHost.Register("Intro", Intro);
 		EngineHost.Register("World", World);
 		EngineHost.Register("Level", Level);
+		EngineHost.Register("LevelSelect", () => { }); // no script of the game belongs to this screen
 		EngineHost.Build(() => {
 			var audio = new GameObject("AudioManager").AddComponent<AudioManager>();
 			foreach (var clip in new[] { "Walk", "Magic", "NinoWin", "NinaWin", "CloseUp", "TakeHint", "Level1", "Level2", "Level3", "Level4", "Level5", "Level6" })

@@ -77,11 +77,13 @@ public class ShopTests : GameTest
 		Assert.Equal(1, PlayerPrefs.GetInt("StarterPack"));
 		Assert.DoesNotContain(EngineHost.Log, line => line.StartsWith("Error"));
 
-		GameManager.AA.CurrentStageID = 1;
+		GameManager.AA.CurrentStageID = 6;
 		Buy(shop, 5);
 		EngineHost.Run(1);
-		Assert.True(GameManager.AA.Stages[1].Unlock);
-		Assert.Contains(EngineHost.Log, line => line.Contains("'LevelSelect' couldn't be loaded"));
+		Assert.True(GameManager.AA.Stages[6].Unlock);
+		Assert.Contains("<Unlock>true</Unlock>", PlayerPrefs.GetString("GameData").Split("<Stage>")[7]);
+		Assert.Null(Find<IAPManager>());
+		Assert.DoesNotContain(EngineHost.Log, line => line.Contains("couldn't be loaded"));
 	}
 
 	[Fact]
