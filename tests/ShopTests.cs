@@ -81,7 +81,7 @@ public class ShopTests : GameTest
 		Buy(shop, 5);
 		EngineHost.Run(1);
 		Assert.True(GameManager.AA.Stages[6].Unlock);
-		Assert.Contains("<Unlock>true</Unlock>", PlayerPrefs.GetString("GameData").Split("<Stage>")[7]);
+		Assert.Contains("<Unlock>true</Unlock>", PlayerPrefs.GetString("GameData").Split("<Stage>")[7].Split("</Stage>")[0]);
 		Assert.Null(Find<IAPManager>());
 		Assert.DoesNotContain(EngineHost.Log, line => line.Contains("couldn't be loaded"));
 	}
