@@ -11,13 +11,11 @@ namespace UnityEngine
 		public float speed = 1;
 		public readonly List<string> triggers = new List<string>();
 		private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-		private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
 
 		public void SetTrigger(string name) { triggers.Add(name); }
 		public void SetFloat(string name, float value) { floats[name] = value; }
-		public void SetBool(string name, bool value) { bools[name] = value; }
+		public void SetBool(string name, bool value) { }
 		public float GetFloat(string name) { return floats.TryGetValue(name, out var v) ? v : 0; }
-		public bool GetBool(string name) { return bools.TryGetValue(name, out var v) && v; }
 	}
 
 	public class AnimationState

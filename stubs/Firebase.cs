@@ -16,8 +16,6 @@ namespace Firebase
 	public class FirebaseApp
 	{
 		public static FirebaseApp DefaultInstance { get; } = new FirebaseApp();
-
-		public string DatabaseUrl { get; internal set; }
 	}
 }
 
@@ -25,7 +23,7 @@ namespace Firebase.Unity.Editor
 {
 	public static class FirebaseEditorExtensions
 	{
-		public static void SetEditorDatabaseUrl(this FirebaseApp app, string databaseUrl) { app.DatabaseUrl = databaseUrl; }
+		public static void SetEditorDatabaseUrl(this FirebaseApp app, string databaseUrl) { }
 	}
 }
 

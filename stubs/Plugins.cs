@@ -68,8 +68,6 @@ public class GUIAnimSystem
 
 	public bool m_AutoAnimation = true;
 	public float m_GUISpeed = 1;
-	public bool movedIn { get; private set; }
-
-	public void MoveInAll() { movedIn = true; }
-	public void MoveOutAll() { movedIn = false; }
+	public void MoveInAll() { }
+	public void MoveOutAll() { }
 }

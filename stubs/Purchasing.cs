@@ -97,13 +97,12 @@ namespace UnityEngine.Purchasing
 	public class ConfigurationBuilder : IGooglePlayConfiguration
 	{
 		internal readonly List<Product> products = new List<Product>();
-		public string publicKey { get; private set; }
 
 		public static ConfigurationBuilder Instance(IPurchasingModule module) { return new ConfigurationBuilder(); }
 
 		public T Configure<T>() where T : IStoreConfiguration { return (T)(object)this; }
 
-		public void SetPublicKey(string key) { publicKey = key; }
+		public void SetPublicKey(string key) { }
 
 		public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
 		{
