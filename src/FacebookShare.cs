@@ -49,6 +49,7 @@ public class FacebookShare : MonoBehaviourGUI
 			if (share.text.Contains ("Error"))
 			{
 				label.text = "Error";
+				button.enabled = true;
 			} else
 				Share("http://www.studio.example/uploads/" + share.text);
 			Debug.Log (share.text);
@@ -56,6 +57,7 @@ public class FacebookShare : MonoBehaviourGUI
 		else
 		{
 			label.text = "Error";
+			button.enabled = true;
 			Debug.Log("Error during upload: " + share.error);
 		}
 	}

@@ -10,6 +10,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Firebase.Database;
+using Firebase.Extensions;
 
 /// <summary>
 /// Intro screen: signs in to Play Games and Firebase while a random background shows, then after
@@ -46,6 +47,11 @@ public class Intro : MonoBehaviour {
 	{
         GPGManager.authenticationSucceededEvent -= authenticationSucceededEvent;
 	}
+
+    private void OnDestroy() {
+        FirebaseMessaging.TokenReceived -= OnTokenReceived;
+        FirebaseMessaging.MessageReceived -= OnMessageReceived;
+    }
 	
 	/// <summary>
 	/// The Play Games id is the second key of the saved data path; it stays empty if sign-in has
@@ -132,8 +138,8 @@ public class Intro : MonoBehaviour {
 
     private void FirebaseAuth() {
         Firebase.Auth.FirebaseAuth auth = Firebase.Auth.FirebaseAuth.DefaultInstance;
-        // ContinueWith may run off the main thread; it only stores userId here.
-        auth.SignInWithEmailAndPasswordAsync(email, password).ContinueWith((task => {
+        // The callback runs on the main thread, where Start reads userId.
+        auth.SignInWithEmailAndPasswordAsync(email, password).ContinueWithOnMainThread((task => {
             if (task.IsCanceled) {
                 Debug.LogError("SignInWithEmailAndPasswordAsync was canceled.");
 
@@ -157,7 +163,7 @@ public class Intro : MonoBehaviour {
         FirebaseEditorExtensions.SetEditorDatabaseUrl(FirebaseApp.DefaultInstance, "https://game-database.example/");
 
         // Saved progress lives under users/userId/playerId.
-        FirebaseDatabase.DefaultInstance.GetReference("users").Child(userId).Child(playerId).GetValueAsync().ContinueWith(task => {
+        FirebaseDatabase.DefaultInstance.GetReference("users").Child(userId).Child(playerId).GetValueAsync().ContinueWithOnMainThread(task => {
             if (task.IsFaulted || task.IsCanceled) {
                 // Handle the error...
                 Debug.Log("Task Failed");
@@ -165,8 +171,7 @@ public class Intro : MonoBehaviour {
             } else if (task.IsCompleted) {
                 string json = task.Result.GetRawJsonValue();
                 if (json != null && json != string.Empty) {
-                    // The panel is shown from the ContinueWith callback, which is not guaranteed
-                    // to be on the Unity main thread.
+                    // The panel is shown from the callback, which runs on the Unity main thread.
                     data = JsonUtility.FromJson<GameAATemp>(json);
                     // show panel
                     ShowProgressPanel();

@@ -99,6 +99,7 @@ public class PlayerController : MonoBehaviour
         Invoke("CheckViewAngle", 0.5f);
         isMoving = false;
         isFinish = true;
+        AudioManager.StopLoop2D();
         AudioManager.Play2D("NinoWin");
     }
 }

@@ -109,6 +109,8 @@ namespace UnityEngine
 
 		public void SetActive(bool value)
 		{
+			if (EngineHost.mainThread != null && Thread.CurrentThread != EngineHost.mainThread)
+				throw new InvalidOperationException("SetActive can only be called from the main thread.");
 			if (active == value)
 				return;
 			if (!value)
@@ -245,7 +247,8 @@ namespace UnityEngine
 
 	/// <summary>
 	/// The host's side of the engine: scenes registered by name, frames stepped, keys pressed, and a
-	/// clean start. Task continuations that the game hangs on tasks run here, at the next frame.
+	/// clean start. Frames run on the host's thread, as Unity's main thread: a plain ContinueWith
+	/// runs on a worker thread, what is queued on the loop's scheduler at the next frame.
 	/// </summary>
 	public static class EngineHost
 	{
@@ -256,7 +259,8 @@ namespace UnityEngine
 		internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
 		private static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		private static readonly Dictionary<Tuple<Type, string>, MethodInfo> methods = new Dictionary<Tuple<Type, string>, MethodInfo>();
-		private static readonly LoopScheduler scheduler = new LoopScheduler();
+		internal static readonly LoopScheduler scheduler = new LoopScheduler();
+		internal static Thread mainThread;
 		internal static AsyncOperation loading;
 		internal static bool building;
 		internal static double now;
@@ -296,8 +300,9 @@ namespace UnityEngine
 			Time.deltaTime = seconds * Time.timeScale;
 			now += Time.deltaTime;
 			Time.time = (float)now;
-			new Task(Frame).Start(scheduler);
+			mainThread = Thread.CurrentThread;
 			scheduler.Drain();
+			Frame();
 		}
 
 		/// <summary>Drops every object and pending callback and points the saved data at a folder.</summary>
@@ -312,6 +317,7 @@ namespace UnityEngine
 			Log.Clear();
 			scheduler.Clear();
 			loading = null;
+			mainThread = Thread.CurrentThread;
 			now = 0;
 			Time.time = 0;
 			Application.persistentDataPath = dataPath;
@@ -503,7 +509,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>The loop's own scheduler: what is queued on it runs on the loop, at the next frame.</summary>
-		private class LoopScheduler : TaskScheduler
+		internal class LoopScheduler : TaskScheduler
 		{
 			private readonly List<Task> queue = new List<Task>();
 

@@ -2,6 +2,7 @@
 // rebuilt): sign-in with an e-mail always succeeds, with a user id derived from the e-mail.
 // The Realtime Database is a server, so it gets a small working replacement: a JSON tree kept in
 // the file that FIREBASE_DATABASE_FILE names (database.json in the saved-data folder by default).
+// Extensions runs a task's continuation on the engine's loop, as on Unity's main thread.
 using System;
 using System.IO;
 using System.Linq;
@@ -24,6 +25,17 @@ namespace Firebase.Unity.Editor
 	public static class FirebaseEditorExtensions
 	{
 		public static void SetEditorDatabaseUrl(this FirebaseApp app, string databaseUrl) { }
+	}
+}
+
+namespace Firebase.Extensions
+{
+	public static class TaskExtension
+	{
+		public static Task ContinueWithOnMainThread<T>(this Task<T> task, Action<Task<T>> continuation)
+		{
+			return task.ContinueWith(continuation, EngineHost.scheduler);
+		}
 	}
 }
 

@@ -71,6 +71,7 @@ public class LevelTests : GameTest
 		Assert.True(Vector3.Distance(new Vector3(2, 0, 2), nino.transform.position) < 0.01f);
 		Assert.Equal(PlayerStateToAnimation.Win, nino.PlayerStateToAnimation);
 		Assert.False(GameManager.AA.TheyMet);
+		Assert.False(Audio[1].isPlaying);
 	}
 
 	[Fact]
