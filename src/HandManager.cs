@@ -44,10 +44,10 @@ public class HandManager : MonoBehaviour
 		while (true) {
 			transform.position = _position;
 			iTween.ColorTo(gameObject, new Color(1, 1, 1, 1), 0);
-			Hashtable alphaAnim = new Hashtable();
-			alphaAnim["y"] = -0.075f;
-			alphaAnim["time"] = 1f;
-			iTween.MoveTo(gameObject, alphaAnim);
+			Hashtable dipAnim = new Hashtable();
+			dipAnim["y"] = -0.075f;
+			dipAnim["time"] = 1f;
+			iTween.MoveTo(gameObject, dipAnim);
 			yield return new WaitForSeconds(1);
 			Hashtable moveAnim = new Hashtable();
 			moveAnim["position"] = transform.position + _dir;
