@@ -133,9 +133,9 @@ public class CameraManager : MonoBehaviour
 	/// Receives each value from the ValueTo tween in CameraIntroAnim and applies it as the field of
 	/// view.
 	/// </summary>
-	private void OnUpdate(float fow)
+	private void OnUpdate(float fov)
 	{
-		GetComponent<Camera>().fieldOfView = fow;
+		GetComponent<Camera>().fieldOfView = fov;
 	}
 
 	private void CameraIntroAnim()
