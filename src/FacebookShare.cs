@@ -29,7 +29,7 @@ public class FacebookShare : MonoBehaviourGUI
 	public void InitFacebook()
 	{
 		label.text = "Sharing...";
-		button.GetComponent<Button>().enabled = false;
+		button.enabled = false;
 		StartCoroutine (CreateImage ());
 	}
 
